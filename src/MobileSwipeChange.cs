@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MobileSwipeChange : MonoBehaviour
+{
+	void Start()
+	{
+	}
+	void Update()
+	{
+	}
+}
