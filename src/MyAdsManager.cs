@@ -9,6 +9,7 @@ using UnityEngine.Advertisements;
 public class MyAdsManager : MonoBehaviour
 {
 	public static bool useAds = true;
+	public static bool useUnityAds = true;
 	public static string version = "1.008a";
 	public enum SceneType {menu, singleplayer, multiplayer};
 	GoogleMobileAdBanner banner;

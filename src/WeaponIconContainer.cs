@@ -19,6 +19,14 @@ public class WeaponIconContainer : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// The HUD icon of the weapon in hand; WeaponManager sends it.
+    /// </summary>
+    public void ChangeIcon(int whc)
+    {
+        ActivateOnly(whc);
+    }
+
     public void ActivateOnlyAndSetColor(int whc, Color color)
     {
         for (int i = 0; i < icons.Length; i++)

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class IronSight : MonoBehaviour {
+	public static bool aimed;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class IsSpawnpointEnabled : MonoBehaviour {
+	public bool isEnabled = true;
+}

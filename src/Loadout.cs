@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class Loadout {
+	public List<int> weaponNumbers;
+}

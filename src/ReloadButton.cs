@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ReloadButton : MonoBehaviour {
+	public WeaponManager manager;
+
+	void OnClick()
+	{
+		manager.ReloadSend();
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class RoomMultiplayerMenu : Photon.MonoBehaviour {
+	public bool isPaused;
+}
