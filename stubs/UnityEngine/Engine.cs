@@ -124,6 +124,11 @@ namespace UnityEngine
 			if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
 			if (type.IsInstanceOfType(value)) return value;
 			if (type.IsEnum) return Enum.Parse(type, value.ToString());
+			if (type == typeof(Vector3) && value is string s)
+			{
+				float[] v = s.Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+				return new Vector3(v[0], v[1], v[2]);
+			}
 			return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 

@@ -45,10 +45,10 @@ namespace UnityEngine
 			return map[original];
 		}
 		public static Object Instantiate(Object original) { GameObject g = original is Component c ? c.gameObject : (GameObject)original; return Instantiate(original, g.transform.position, g.transform.rotation); }
-		public static T FindObjectOfType<T>() where T : Object
+		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			foreach (GameObject g in Engine.SceneObjects()) if (g.activeInHierarchy && g.GetComponent<T>() is T t) return t;
-			return null;
+			return Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 		}
 	}
 
@@ -143,12 +143,7 @@ namespace UnityEngine
 		{
 			return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 		}
-		/// <summary>The host's look-up by name (active scene objects first).</summary>
-		public static GameObject Find(string name)
-		{
-			var all = Engine.SceneObjects().Where(g => g.name == name).ToList();
-			return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
-		}
+		public static GameObject Find(string name) { return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
 	}
 
 	public class Component : Object
