@@ -53,7 +53,7 @@ public static class Program
 		string name = command == "set" ? Next(ref rest) : command;
 		GameObject target = GameObject.Find(name);
 		if (target == null) { Console.WriteLine("No active object named " + name); return; }
-		if (command == "set") Set(target, rest);
+		if (command == "set") Set(target, rest.Trim('"'));
 		else
 		{
 			string message = Next(ref rest);

@@ -389,6 +389,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		loading.mapLabel.text = mapName;
 		loadingServerObj.SetActive (true);
 		otherObjs.SetActive (false);
+		newRoomName = roomNameLabel.text;
 		CheckPlayerNameAndRoom ();
 		// Set to eachother name
 		PhotonNetwork.player.name = playerName;
@@ -408,7 +409,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		// Save info
 		SavePref ();
 		// Create our room
-		PhotonNetwork.CreateRoom(roomNameLabel.text , true, true, maxPlayers, customProperties, customPropertyNames);
+		PhotonNetwork.CreateRoom(newRoomName , true, true, maxPlayers, customProperties, customPropertyNames);
 	}
 	
 	private void OnJoinedRoom(){
