@@ -375,6 +375,7 @@ public static class Scenes
 		Rigidbody body = root.AddComponent<Rigidbody>();
 		body.drag = 2;
 		ZombieAI ai = root.AddComponent<ZombieAI>();
+		ai.state = ZombieAI.State.going;
 		ai.timeOut = 50;
 		ai.zombieSpeed.rigidbodyPower = 4;
 		ai.health.ragdolls = ragdolls;

@@ -58,6 +58,7 @@ public class WeaponManager : MonoBehaviour
 		// The grenade is always appended last. With a two-weapon loadout it sits at slot 2, which
 		// DropGranade relies on.
 		allWeapons.Add(allWeaponsWeCanHave[10]);
+		indexes.Add(10);
 		
 		// Order matters here: activate, collect, then deactivate.
 		for(int i = 0; i < transform.childCount; i++)
@@ -103,6 +104,7 @@ public class WeaponManager : MonoBehaviour
 		
 		indexes.Add(one);
 		indexes.Add(two);
+		indexes.Add(10);
 		
 		Invoke("TakeFirst", 0.1f);
 	}

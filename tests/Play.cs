@@ -20,6 +20,7 @@ public static class Play
 	public static void Start(string scene, bool fresh = false)
 	{
 		Engine.Reset();
+		UnityEngine.Random.seed = 1;
 		Engine.log = log;
 		log.GetStringBuilder().Clear();
 		PlayerPrefs.Reload();

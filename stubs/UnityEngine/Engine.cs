@@ -164,7 +164,7 @@ namespace UnityEngine
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
 				if (endOfFrame != c.wait is WaitForEndOfFrame) continue;
-				bool ready = endOfFrame || frameCount > c.frame && (!(c.wait is WaitForSeconds) || Time.time >= c.until);
+				bool ready = endOfFrame || frameCount > c.frame && (!(c.wait is WaitForSeconds) || Time.time >= c.until - 0.0001f);
 				if (c.wait is WWW www) www.Complete();
 				if (ready) Step(c);
 			}
@@ -225,7 +225,7 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.ToList())
 			{
 				if (i.owner.destroyed) { invokes.Remove(i); continue; }
-				if (Time.time < i.due) continue;
+				if (Time.time < i.due - 0.0001f) continue;
 				if (i.rate < 0) invokes.Remove(i); else i.due += Math.Max(i.rate, Time.deltaTime);
 				Call(i.owner, i.method, NoArg);
 			}
