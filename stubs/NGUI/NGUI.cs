@@ -1,6 +1,5 @@
 // Stand-in for the NGUI toolkit's widgets that the scripts use. Nothing is drawn: labels keep their
 // text, sliders their value, tweens move localPosition, the grid lays its children out in order.
-using System.Linq;
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour { }
@@ -39,7 +38,7 @@ public class UIGrid : MonoBehaviour
 	{
 		int i = 0;
 		foreach (Transform child in transform)
-			if (child.gameObject.activeSelf && child.gameObject) child.localPosition = new Vector3(0, -cellHeight * i++, 0);
+			if (child.gameObject.activeSelf) child.localPosition = new Vector3(0, -cellHeight * i++, 0);
 	}
 }
 

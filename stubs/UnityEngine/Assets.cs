@@ -55,7 +55,6 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<HttpResponseMessage> request;
 		public string error, text;
-		public byte[] bytes;
 		bool done;
 
 		public WWW(string url) : this(url, null) { }
@@ -67,7 +66,6 @@ namespace UnityEngine
 			request = form == null ? client.GetAsync(uri) : client.PostAsync(uri, new FormUrlEncodedContent(form.fields));
 		}
 		public string data { get { return text; } }
-		public bool isDone { get { Complete(); return done; } }
 
 		/// <summary>Waits for the answer; the engine calls it before resuming the waiting coroutine.</summary>
 		internal void Complete()
@@ -77,8 +75,7 @@ namespace UnityEngine
 			try
 			{
 				HttpResponseMessage response = request.GetAwaiter().GetResult();
-				bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-				text = System.Text.Encoding.UTF8.GetString(bytes);
+				text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
 			catch (Exception e)

@@ -2,7 +2,6 @@
 // drags one frame at a time; as in Unity by default, the first touch also acts as the mouse.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -55,7 +54,7 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return now.key == key && key != KeyCode.None; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && (now.down || now.touches.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Began)); }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && now.down; }
 		public static bool GetMouseButton(int button) { return button == 0 && now.held; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && now.up; }
 		public static Vector3 mousePosition { get { return mouse; } }

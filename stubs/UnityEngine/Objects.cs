@@ -45,7 +45,6 @@ namespace UnityEngine
 			return map[original];
 		}
 		public static Object Instantiate(Object original) { GameObject g = original is Component c ? c.gameObject : (GameObject)original; return Instantiate(original, g.transform.position, g.transform.rotation); }
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			return Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
@@ -151,12 +150,10 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public AudioSource audio { get { return gameObject.audio; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
 		/// <summary>Engine-driven components (physics, animation) advance here each frame.</summary>
 		internal virtual void Tick(float dt) { }
