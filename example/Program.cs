@@ -10,6 +10,9 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		WebServer.Start();
+		// Two rooms that other players made in the cloud.
+		PhotonNetwork.AddRoom("Server 120", 8, 3, new ExitGames.Client.Photon.Hashtable { ["MapName"] = "Harbor", ["GameMode"] = "DM", ["RoundDuration"] = 300 });
+		PhotonNetwork.AddRoom("Server 455", 4, 4, new ExitGames.Client.Photon.Hashtable { ["MapName"] = "Depot", ["GameMode"] = "TDM", ["RoundDuration"] = 600 });
 		Scenes.Start(args.Length > 0 ? args[0] : "Menu");
 		Engine.Frame();
 		string line;

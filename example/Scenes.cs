@@ -75,9 +75,10 @@ public static class Scenes
 		container.icons = weapons.Select(w => Add<UISprite>(name + w, icons, false).gameObject).ToArray();
 		return container;
 	}
-	static UISlider Slider(string name, GameObject parent, GameObject receiver, string function)
+	static UISlider Slider(string name, GameObject parent, GameObject receiver, string function, float value = 0)
 	{
 		UISlider slider = Add<UISlider>(name, parent);
+		slider.value = value;
 		slider.eventReceiver = receiver;
 		slider.functionName = function;
 		return slider;
@@ -224,10 +225,10 @@ public static class Scenes
 		c.TDMSelected = Obj("TDMSelected", create);
 		c.DMSelected = Obj("DMSelected", create);
 		c.roomNameLabel = Label("roomName", create);
-		c.playerCountSlider = Slider("PlayerCount", create, c.gameObject, "ChangePlayerCount");
-		c.playerCountLabel = Label("playerCount", create);
-		c.durationSlider = Slider("Duration", create, c.gameObject, "ChangedDuration");
-		c.durationLabel = Label("duration", create);
+		c.playerCountSlider = Slider("PlayerCount", create, c.gameObject, "ChangePlayerCount", 1);
+		c.playerCountLabel = Label("playerCount", create, "16");
+		c.durationSlider = Slider("Duration", create, c.gameObject, "ChangedDuration", 1);
+		c.durationLabel = Label("duration", create, "600 s");
 	}
 
 	static void ZombiePicker()

@@ -78,7 +78,7 @@ public class LobbyTests
 	public void CreateMakesTheRoomAsChosenAndATakenNameBringsTheLobbyBack()
 	{
 		WithProfile("MainMenu");
-		Do("wait 0.5", "set Maps Depot", "wait 0.3", "Lobby SelectDM", "set PlayerCount 0.5", "set Duration 0.01");
+		Do("wait 0.5", "set Maps Depot", "wait 0.3", "Lobby SelectDM", "set PlayerCount 0.5", "set Duration 0");
 		Assert.Equal(("Depot", "9", "30 s"), (Text("mapName"), Text("playerCount"), Text("duration")));
 		Assert.True(Shown("DMSelected"));
 		Do("set Duration 1", "set roomName Night", "Lobby CreateGame");

@@ -102,7 +102,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a callback or message on a script; an exception is logged, as in Unity.</summary>
-		internal static bool Call(MonoBehaviour b, string name, object arg, bool message = false)
+		internal static bool Call(MonoBehaviour b, string name, object arg)
 		{
 			MethodInfo m = Find(b.GetType(), name);
 			if (m == null) return false;

@@ -124,7 +124,7 @@ namespace UnityEngine
 			bool received = false;
 			if (activeInHierarchy)
 				foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-					received |= Engine.Call(b, methodName, value, true);
+					received |= Engine.Call(b, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -39,9 +39,10 @@ public static class WebServer
 			string form = new StreamReader(context.Request.InputStream).ReadToEnd();
 			var fields = form.Split('&').Select(f => f.Split('=')).ToDictionary(f => WebUtility.UrlDecode(f[0]), f => WebUtility.UrlDecode(f.ElementAtOrDefault(1) ?? string.Empty));
 			JsonElement service = JsonDocument.Parse(File.ReadAllText(data + ".json")).RootElement;
+			JsonElement reward = default;
 			bool known = fields.TryGetValue("myform_hash", out string hash) && hash == service.GetProperty("hash").GetString()
-				&& fields.TryGetValue("myform_code", out string code) && service.GetProperty("codes").TryGetProperty(code, out JsonElement reward);
-			body = known ? service.GetProperty("codes").GetProperty(fields["myform_code"]).GetRawText() : "ERROR: unknown code";
+				&& fields.TryGetValue("myform_code", out string code) && service.GetProperty("codes").TryGetProperty(code, out reward);
+			body = known ? reward.GetRawText() : "ERROR: unknown code";
 		}
 		context.Response.StatusCode = body == null ? 404 : 200;
 		byte[] bytes = Encoding.UTF8.GetBytes(body ?? "Not found");
