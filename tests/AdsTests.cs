@@ -7,6 +7,12 @@ public class AdsTests
 {
 	static MyAdsManager Ads() { return GameObject.FindGameObjectWithTag("Ads").GetComponent<MyAdsManager>(); }
 	static GoogleMobileAdBanner Banner() { return AndroidAdMobController.instance.banner; }
+	/// <summary>Timeout, then every-Nth for single, multi and menu, then the Unity video chance.</summary>
+	static (int, int, int, int, float) Timing()
+	{
+		MyAdsManager.AdClass a = Ads().mainAds;
+		return (a.showAdsAferSecondsInGame, a.showEveryXCallsSinglePlayerGame, a.showEveryXCallsMultiplayerGame, a.showEveryXCallsMenus, a.chanceOfUnityFullScreen);
+	}
 	static int FullScreens() { return AndroidAdMobController.instance.interstitialsShown + Advertisement.shown; }
 
 	[Fact]
@@ -33,8 +39,7 @@ public class AdsTests
 	{
 		Start("AdsTest", true);
 		Do("wait 1");
-		Assert.Equal((45, 2, 4, 3, 0.25f), (Ads().mainAds.showAdsAferSecondsInGame, Ads().mainAds.showEveryXCallsSinglePlayerGame,
-			Ads().mainAds.showEveryXCallsMultiplayerGame, Ads().mainAds.showEveryXCallsMenus, Ads().mainAds.chanceOfUnityFullScreen));
+		Assert.Equal((45, 2, 4, 3, 0.25f), Timing());
 		Assert.True(Ads().showAds);
 		Assert.False(Banner().visible);
 		Do("AdsTester ShowBanner", "wait 1");
@@ -56,16 +61,8 @@ public class AdsTests
 	[Fact]
 	public void WithoutTheServerTheInspectorTimingStays()
 	{
-		string local = System.Environment.GetEnvironmentVariable("UNITY_WWW_BASE");
-		System.Environment.SetEnvironmentVariable("UNITY_WWW_BASE", "http://127.0.0.1:9/");
-		try
-		{
-			Start("AdsTest", true);
-			Do("wait 1");
-		}
-		finally { System.Environment.SetEnvironmentVariable("UNITY_WWW_BASE", local); }
-		Assert.Equal((60, 1, 3, 3, 0.5f), (Ads().mainAds.showAdsAferSecondsInGame, Ads().mainAds.showEveryXCallsSinglePlayerGame,
-			Ads().mainAds.showEveryXCallsMultiplayerGame, Ads().mainAds.showEveryXCallsMenus, Ads().mainAds.chanceOfUnityFullScreen));
+		WithoutServer(() => { Start("AdsTest", true); Do("wait 1"); });
+		Assert.Equal((60, 1, 3, 3, 0.5f), Timing());
 	}
 
 	[Fact]

@@ -164,10 +164,7 @@ public class MenuTests
 		Assert.Equal((350, 15), (Profile().money, Profile().diamonds));
 		Assert.True(Shown("RedeemButton"));
 
-		string local = System.Environment.GetEnvironmentVariable("UNITY_WWW_BASE");
-		System.Environment.SetEnvironmentVariable("UNITY_WWW_BASE", "http://127.0.0.1:9/");
-		try { Do("wait 3", "set code WELCOME100", "MenuManager Reedem", "wait 0.1"); }
-		finally { System.Environment.SetEnvironmentVariable("UNITY_WWW_BASE", local); }
+		WithoutServer(() => Do("wait 3", "set code WELCOME100", "MenuManager Reedem", "wait 0.1"));
 		Assert.Equal("[ff0000]Voucher code is incorrect or expired!", Text("voucherResult"));
 		Assert.Equal("SPRING2026", PlayerPrefs.GetString("usedCodes"));
 		NoErrors();

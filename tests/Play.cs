@@ -38,6 +38,15 @@ public static class Play
 		Start(scene);
 	}
 
+	/// <summary>Runs these steps with the web servers out of reach (a closed port on this machine).</summary>
+	public static void WithoutServer(System.Action steps)
+	{
+		string local = System.Environment.GetEnvironmentVariable("UNITY_WWW_BASE");
+		System.Environment.SetEnvironmentVariable("UNITY_WWW_BASE", "http://127.0.0.1:9/");
+		try { steps(); }
+		finally { System.Environment.SetEnvironmentVariable("UNITY_WWW_BASE", local); }
+	}
+
 	public static void Do(params string[] lines) { foreach (string line in lines) Program.Step(line); }
 	public static T Get<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
 	public static string Text(string name) { return Get<UILabel>(name).text; }
