@@ -27,6 +27,7 @@ public static class Scenes
 		Engine.RegisterScene("ZombieMenu", ZombiePicker);
 		Engine.RegisterScene("AdsTest", AdsTest);
 		Engine.RegisterScene("Preview", Preview);
+		Engine.RegisterScene("MoneyShop", MoneyShop);
 		foreach (string map in ZombieMaps) Engine.RegisterScene(map, ZombieMap);
 		foreach (string map in MultiplayerMaps) Engine.RegisterScene(map, () => PlayerRig(true));
 	}
@@ -436,5 +437,12 @@ public static class Scenes
 		string[] names = { "Soldier", "Zombie", "Rifle" };
 		preview.objects = names.Select((n, i) => new PreviewClass { name = n, obj = Obj("Model" + n, null, i == 0) }).ToArray();
 		preview.text = Label("previewName", null, names[0]);
+	}
+
+	/// <summary>A plain stand-in for the money shop, the billing store's screen: the store's billing
+	/// service is not part of this program, so nothing is sold, paid or granted here.</summary>
+	static void MoneyShop()
+	{
+		Label("moneyShopText", null, "The store's billing service is not part of this program: nothing can be bought here.");
 	}
 }

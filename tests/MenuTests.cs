@@ -181,9 +181,11 @@ public class MenuTests
 		Do("MenuManager CloseStatusOut", "wait 0.5");
 		Assert.Equal(0, GameObject.Find("Status").transform.localPosition.x, 1);
 
+		string profile = PlayerPrefs.GetString("Testerinfo");
 		Do("MenuManager Billing", "wait 1");
-		Assert.Single(Engine.errors, e => e.Contains("MoneyShop"));
-		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Equal("MoneyShop", Application.loadedLevelName);
+		Assert.Equal(profile, PlayerPrefs.GetString("Testerinfo"));
+		NoErrors();
 		Start("Menu");
 		Do("wait 0.5", "MenuManager Play", "wait 0.5");
 		Assert.Equal("MainMenu", Application.loadedLevelName);

@@ -84,8 +84,10 @@ public class PickerTests
 		Do("wait 0.5", "Picker ReturnToMenu", "wait 0.5");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Start("ZombieMenu");
-		Do("wait 0.5", "Picker MoreMoney", "wait 0.5");
-		Assert.Equal("ZombieMenu", Application.loadedLevelName);
-		Assert.Single(Engine.errors, e => e.Contains("MoneyShop"));
+		string profile = PlayerPrefs.GetString("Testerinfo");
+		Do("wait 0.5", "Picker MoreMoney", "wait 1");
+		Assert.Equal("MoneyShop", Application.loadedLevelName);
+		Assert.Equal(profile, PlayerPrefs.GetString("Testerinfo"));
+		NoErrors();
 	}
 }
