@@ -288,18 +288,18 @@ public class ConnectMenu : Photon.MonoBehaviour {
 	}
 	
 	public void JoinInfo(){
-		// Only joins once a room has been chosen. The name is stored after CheckPlayerNameAndRoom,
-		// so a generated replacement name is the one kept.
+		// Only joins once a room has been chosen. The name is checked by CheckPlayerNameAndRoom
+		// before the profile is saved and the name stored, so a generated replacement name is the one kept.
 		if (nowSelectedRoom.Length > 0) {
 			SetLoadingScreenInfo();
+			// If player is trying to come under fake name or fake room name, reassign it
+			CheckPlayerNameAndRoom ();
 			SavePref ();
 			loadingServerObj.SetActive (true);
 			otherObjs.SetActive (false);
 			PhotonNetwork.JoinRoom (nowSelectedRoom);
 			PhotonNetwork.playerName = playerName;
 			connectingToRoom = true;
-			// If player is trying to come under fake name or fake room name, reassign it
-			CheckPlayerNameAndRoom ();
 			// Set name for next time...
 			PlayerPrefs.SetString ("PlayerName", playerName);
 		}
@@ -307,14 +307,14 @@ public class ConnectMenu : Photon.MonoBehaviour {
 	
 	void JoinRoom(string name){
 		SetLoadingScreenInfo();
+		// If player is trying to come under fake name or fake room name, reassign it
+		CheckPlayerNameAndRoom ();
 		SavePref ();
 		loadingServerObj.SetActive (true);
 		otherObjs.SetActive (false);
 		PhotonNetwork.JoinRoom (name);
 		PhotonNetwork.playerName = playerName;
 		connectingToRoom = true;
-		// If player is trying to come under fake name or fake room name, reassign it
-		CheckPlayerNameAndRoom ();
 		// Set name for next time...
 		PlayerPrefs.SetString ("PlayerName", playerName);
 	}

@@ -36,10 +36,11 @@ public class ServerInfo : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The row's join button.
+	/// The row's join button: its room goes in the info panel, which the loading screen reads.
 	/// </summary>
 	public void Join()
 	{
+		OpenInfo();
 		manager.SendMessage("JoinRoom", name);
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
@@ -58,6 +59,7 @@ public class LobbyTests
 
 		Start("MainMenu");
 		OtherPlayersRoom("Bravo", "Depot", "TDM", 1, 4);
+		OtherPlayersRoom("Charlie", "Harbor", "DM", 1, 4);
 		Do("wait 0.5", "Bravo Join");
 		Assert.Equal(("Depot", "Team Deathmatch"), (Text("loadingMap"), Text("loadingMode")));
 		Do("wait 1.5");
@@ -71,6 +73,19 @@ public class LobbyTests
 		Assert.False(Shown("JoiningRoom"));
 		Assert.Contains("Failed on connecting to room", log.ToString());
 		Assert.Equal("Tester", PlayerPrefs.GetString("PlayerName"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ABlankPlayerNameJoinsUnderAGeneratedOneWithItsProfile()
+	{
+		WithProfile("Menu");
+		Do("wait 0.5", "set playerName \" \"", "MenuManager ChangeName", "MenuManager Play", "wait 1");
+		OtherPlayersRoom("Alpha", "Harbor", "DM", 3, 8);
+		Do("Lobby Refresh", "Alpha OnClick", "Lobby JoinInfo", "wait 1.5");
+		Assert.Equal("Harbor", Application.loadedLevelName);
+		Assert.StartsWith("Player ", PlayerPrefs.GetString("PlayerName"));
+		Assert.Equal(new[] { "Shotgun", "Assault", "Launcher" }, Get<WeaponManager>("Manager").allWeapons.Select(w => w.name));
 		NoErrors();
 	}
 
