@@ -1,5 +1,5 @@
 // The start: dotnet run --project example [SCENE]. Standard input drives it, one line a step
-// (see README): wait, key, OBJECT MESSAGE [ARG], set OBJECT VALUE, drag, show, quit.
+// (see README): wait, key, OBJECT MESSAGE [ARG], set OBJECT VALUE, drag, show [OBJECT], quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -44,6 +44,7 @@ public static class Program
 			case "wait": Engine.Wait(Number(rest)); return;
 			case "quit": Engine.quit = true; return;
 			case "show":
+				if (rest.Length > 0) { Show(rest.Trim('"')); return; }
 				foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>()) Console.WriteLine("  [" + label.name + "] " + label.text);
 				return;
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Engine.Frame(); return;
@@ -64,6 +65,23 @@ public static class Program
 			else target.SendMessage(message);
 		}
 		Engine.Frame();
+	}
+
+	/// <summary>Each object of that name, active or not, as the screen would show it.</summary>
+	static void Show(string name)
+	{
+		GameObject[] found = Engine.SceneObjects().Where(g => g.name == name).ToArray();
+		if (found.Length == 0) Console.WriteLine("No object named " + name);
+		foreach (GameObject g in found)
+		{
+			Console.WriteLine("  " + name + ": " + (g.activeInHierarchy ? "active" : "inactive") + ", position " + g.transform.position + ", rotation " + g.transform.rotation.eulerAngles);
+			string state = string.Empty;
+			if (g.GetComponent<UISlider>() is UISlider slider) state += " slider value " + slider.value.ToString("F2");
+			if (g.GetComponent<UISprite>() is UISprite sprite) state += " fill amount " + sprite.fillAmount.ToString("F2");
+			if (g.GetComponent<Renderer>() is Renderer renderer && renderer.material != null)
+				state += " texture " + (renderer.material.mainTexture != null ? renderer.material.mainTexture.name : "none") + ", offset " + renderer.material.GetTextureOffset("_MainTex").x.ToString("F3") + ", " + renderer.material.GetTextureOffset("_MainTex").y.ToString("F3");
+			if (state.Length > 0) Console.WriteLine("   " + state);
+		}
 	}
 
 	/// <summary>Typing into a label, moving a slider, or swiping a carousel to a child.</summary>

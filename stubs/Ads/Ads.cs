@@ -1,5 +1,6 @@
 // Stand-ins for the two ad services (not rebuilt): the AdMob plug-in and Unity Ads. Nothing is
-// shown; each call is logged, banners keep their state, and a video is watched to the end.
+// shown; each call is logged (a banner's show and hide when they change it), banners keep their
+// state, and a video is watched to the end.
 using System;
 using UnityEngine;
 
@@ -10,10 +11,10 @@ public class GoogleMobileAdBanner
 	public bool visible;
 	public TextAnchor anchor;
 	public int refreshes;
-	public void Show() { visible = true; }
-	public void Hide() { visible = false; }
-	public void SetBannerPosition(TextAnchor position) { anchor = position; }
-	public void Refresh() { refreshes++; }
+	public void Show() { if (!visible) Debug.Log("AdMob: banner shown"); visible = true; }
+	public void Hide() { if (visible) Debug.Log("AdMob: banner hidden"); visible = false; }
+	public void SetBannerPosition(TextAnchor position) { anchor = position; Debug.Log("AdMob: banner moved to " + position); }
+	public void Refresh() { refreshes++; Debug.Log("AdMob: banner refreshed"); }
 }
 
 public class AndroidAdMobController

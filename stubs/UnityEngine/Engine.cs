@@ -58,7 +58,8 @@ namespace UnityEngine
 			foreach (Action a in resetHooks) a();
 		}
 
-		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
+		/// <summary>Every object in the scene, active or not (for the host's show).</summary>
+		public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
 
 		internal static List<MonoBehaviour> Behaviours(GameObject root, bool activeOnly)
 		{
