@@ -79,7 +79,11 @@ public static class Program
 			if (g.GetComponent<UISlider>() is UISlider slider) state += " slider value " + slider.value.ToString("F2");
 			if (g.GetComponent<UISprite>() is UISprite sprite) state += " fill amount " + sprite.fillAmount.ToString("F2");
 			if (g.GetComponent<Renderer>() is Renderer renderer && renderer.material != null)
-				state += " texture " + (renderer.material.mainTexture != null ? renderer.material.mainTexture.name : "none") + ", offset " + renderer.material.GetTextureOffset("_MainTex").x.ToString("F3") + ", " + renderer.material.GetTextureOffset("_MainTex").y.ToString("F3");
+			{
+				Vector2 offset = renderer.material.GetTextureOffset("_MainTex");
+				string texture = renderer.material.mainTexture != null ? renderer.material.mainTexture.name : "none";
+				state += " texture " + texture + ", offset " + offset.x.ToString("F3") + ", " + offset.y.ToString("F3");
+			}
 			if (state.Length > 0) Console.WriteLine("   " + state);
 		}
 	}
