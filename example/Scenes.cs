@@ -383,7 +383,7 @@ public static class Scenes
 		ai.health.ragdolls = ragdolls;
 		ai.health.chanceOfRagdoll = 0.5f;
 		ZombieAI.Animations clips = ai.animator;
-		AnimationClip[] Clips(string name) { return new[] { new AnimationClip { name = name + "0" }, new AnimationClip { name = name + "1" } }; }
+		AnimationClip[] Clips(string name) { return new[] { new AnimationClip { name = name + "0", length = 1 }, new AnimationClip { name = name + "1", length = 1 } }; }
 		clips.walking = Clips("walk");
 		clips.running = Clips("run");
 		clips.attacking = Clips("attack");

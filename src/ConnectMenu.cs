@@ -319,11 +319,11 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		PlayerPrefs.SetString ("PlayerName", playerName);
 	}
 	
+	float nextPing = 0f;
 	void Update(){
 		if (!leaving) {
 			// Always check if network is connecting
 			float pingInterval = 3f;
-			float nextPing = 0f;
 			if (!PhotonNetwork.connected) {
 				// No connect call is made while a connect or disconnect is already in progress.
 				if (Time.time - pingInterval > nextPing) {

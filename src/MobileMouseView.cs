@@ -32,6 +32,7 @@ public class MobileMouseView : MonoBehaviour
             rect = new Rect(Screen.width / TouchPosX, Screen.height / TouchPosY, Screen.width / TouchPosScaleX, Screen.height / TouchPosScaleY);
             if (IsMobileStatic.isMobile)
             {
+                rightFingerInput = new Vector2(0, 0);
                 if (Application.platform == RuntimePlatform.Android)
                 {
                     foreach (Touch th in Input.touches)
@@ -63,7 +64,7 @@ public class MobileMouseView : MonoBehaviour
                     rotationY += rightFingerInput.y * 25;
                     rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
                     transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, originalRotation + rotationX, 0), 0.1f);//Horizontal rotation
-                    cameraPivot.localRotation = Quaternion.Slerp(cameraPivot.localRotation, Quaternion.Euler(cameraPivot.localRotation.x - rotationY, 0, 0), 0.1f);//Vertical rotation
+                    cameraPivot.localRotation = Quaternion.Slerp(cameraPivot.localRotation, Quaternion.Euler(-rotationY, 0, 0), 0.1f);//Vertical rotation
                 }
                 else if (Application.platform == RuntimePlatform.WindowsEditor)
                 {
@@ -80,8 +81,8 @@ public class MobileMouseView : MonoBehaviour
                         if (rect.Contains(Input.mousePosition))
                         {
                             rightFingerInput = (Input.mousePosition - lastPos) * Time.smoothDeltaTime;
-                            lastPos = Input.mousePosition;
                         }
+                        lastPos = Input.mousePosition;
                     }
                     else if (Input.GetMouseButtonUp(0))
                     {
@@ -92,7 +93,7 @@ public class MobileMouseView : MonoBehaviour
                     rotationY += rightFingerInput.y * 25;
                     rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
                     transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, originalRotation + rotationX, 0), 0.1f);//Horizontal rotation
-                    cameraPivot.localRotation = Quaternion.Slerp(cameraPivot.localRotation, Quaternion.Euler(cameraPivot.localRotation.x - rotationY, 0, 0), 0.1f);//Vertical rotation
+                    cameraPivot.localRotation = Quaternion.Slerp(cameraPivot.localRotation, Quaternion.Euler(-rotationY, 0, 0), 0.1f);//Vertical rotation
                 }
             }
         }

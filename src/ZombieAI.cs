@@ -674,12 +674,13 @@ public class ZombieAI : MonoBehaviour
                 print("Headshoted!");
                 room.headshots++;
             }
-            // Idle also runs after the killing hit, but FixedUpdate skips Move once isDead is set.
+            // The killing hit cancels it below, so no idle clip plays over the death clip.
             Invoke("Idle", 0.5f);
 
             if (health.hp <= 0)
             {
                 health.isDead = true;
+                CancelInvoke("Idle");
                 health.shop.AddMoney(health.bounty);
                 room.numberOnScene--;
                 room.remainingZombies--;
@@ -761,7 +762,7 @@ public class ZombieAI : MonoBehaviour
                     // Damage lands 0.2 s into the clip whether or not the player is still in
                     // range.
                     attack.playerHealth.AddDamage(attack.damage);
-                    yield return new WaitForSeconds(animator.animator.animation[animator.attacking[whichAnim].name].time);
+                    yield return new WaitForSeconds(animator.animator.animation[animator.attacking[whichAnim].name].length);
                     state = State.going;
                     canMove = true;
                     canSearch = true;

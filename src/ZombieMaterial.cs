@@ -32,9 +32,9 @@ public class ZombieMaterial : MonoBehaviour {
         if (mainZombie != null)
         {
             mainZombie.health.matId = which;
+            mainZombie.climb.matControler = this;
         }
         
-        mainZombie.climb.matControler = this;
         // Copies, so the slice animation on one zombie leaves other zombies sharing the asset
         // untouched.
         matDiff = new Material(diffuse);
@@ -42,7 +42,7 @@ public class ZombieMaterial : MonoBehaviour {
         matDiff.mainTexture = textures[which];
         matTrans.mainTexture = textures[which];
         renderer.material = matDiff;
-        mainZombie.climb.mat = matTrans;
+        if (mainZombie != null) mainZombie.climb.mat = matTrans;
         matTrans.SetFloat("_SliceAmountt", 1);
         StartCoroutine(AppearCo());
     }

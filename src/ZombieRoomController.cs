@@ -501,7 +501,7 @@ public class ZombieRoomController : MonoBehaviour
 		}
 		else if(type != ZombieType.heavy)
 		{
-			int s = Random.Range(0,1);
+			int s = Random.Range(0,2);
 			
 			switch(s)
 			{

@@ -76,6 +76,9 @@ public class RigTests
 		try { Do("drag 900 300 200 0", "wait 1"); }
 		finally { Engine.platform = RuntimePlatform.Android; }
 		Assert.InRange(player.rotation.eulerAngles.y, turned + 60, turned + 120);
+		turned = player.rotation.eulerAngles.y;
+		Do("drag 1100 300 500 0", "wait 1");
+		Assert.InRange(player.rotation.eulerAngles.y, turned + 30, turned + 70);
 		NoErrors();
 	}
 }

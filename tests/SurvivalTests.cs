@@ -22,6 +22,7 @@ public class SurvivalTests
 		ZombieAI[] zombies = Zombies();
 		Assert.Equal(3, zombies.Length);
 		Assert.Equal("8", Text("remaining"));
+		Assert.Contains(zombies, z => z.bodyType == ZombieAI.BodyType.woman);
 		foreach (ZombieAI z in zombies)
 		{
 			Assert.True(z.transform.position.x < -5);
@@ -57,7 +58,10 @@ public class SurvivalTests
 		Do("wait 3");
 		Assert.True(Vector3.Distance(first.transform.position, Vector3.zero) < start - 3);
 		Assert.Equal(100, PlayerHp());
-		Do("wait 8");
+		ZombieAI attacker = null;
+		for (int i = 0; i < 200 && attacker == null; i++) { Do("wait 0.05"); attacker = Zombies().FirstOrDefault(z => z.state == ZombieAI.State.attacking); }
+		Do("wait 0.7");
+		Assert.Equal(ZombieAI.State.attacking, attacker.state);
 		Assert.True(PlayerHp() < 100);
 		Assert.Equal(0, (100 - PlayerHp()) % Room().walker.damage);
 		NoErrors();
@@ -84,6 +88,7 @@ public class SurvivalTests
 		dissolving.health.chanceOfRagdoll = 2;
 		Do("Torso ApplyDamage 200", "wait 1");
 		Assert.True(dissolving);
+		Assert.StartsWith("die", dissolving.animator.animator.animation.playing);
 		Assert.True(dissolving.climb.mat.GetFloat("_SliceAmount") > 0);
 		Do("wait 2");
 		Assert.False(dissolving);

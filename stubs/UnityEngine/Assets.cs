@@ -88,7 +88,11 @@ namespace UnityEngine
 	public class Texture : Object { }
 	public class Texture2D : Texture { }
 	public class AudioClip : Object { }
-	public class AnimationClip : Object { }
+	public class AnimationClip : Object
+	{
+		/// <summary>Seconds the clip lasts.</summary>
+		public float length;
+	}
 
 	public class Material : Object
 	{
@@ -125,13 +129,14 @@ namespace UnityEngine
 		public float speed = 1;
 		/// <summary>Seconds played since the clip was last started.</summary>
 		public float time;
+		public float length;
 	}
 
 	public class Animation : Behaviour
 	{
 		public List<AnimationState> states = new List<AnimationState>();
 		public string playing;
-		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { name = newName }); }
+		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { name = newName, length = clip.length }); }
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public void CrossFade(string animation, float fadeLength)
 		{
