@@ -157,16 +157,16 @@ public class MainMenuManager : MonoBehaviour
 			staticStatus.Add(statusArray[i]);
 		}
 		//SUSKAIKTUOJA IS IRASU
-		float buffKD = (float)myInfo.kills;
-		float buffD = (float)myInfo.deaths;
+		float buffKD = myInfo.kills;
+		float buffD = myInfo.deaths;
 		float buff = buffKD / buffD;
 		if(buffD == 0)
 		{
 			buff = buffKD;
 		}
 		//LINIJU SKAICIAI
-		float buffWins = (float)myInfo.wins;
-		float buffLoses= (float)myInfo.loses;
+		float buffWins = myInfo.wins;
+		float buffLoses= myInfo.loses;
 		float buff2 = buffWins / buffLoses;
 		if(buffLoses == 0)
 		{

@@ -109,7 +109,6 @@ public class MyAdsManager : MonoBehaviour
         // On a failed request the inspector values stay in effect.
         if (www.error == null && www.text != null) {
             SimpleJSON.JSONNode N = SimpleJSON.JSON.Parse(www.text);
-			float versionNumber = N["version"].AsFloat;
 			mainAds.showAdsAferSecondsInGame = N["timeout"].AsInt;
 			mainAds.showEveryXCallsSinglePlayerGame = N["single"].AsInt;
 			mainAds.showEveryXCallsMultiplayerGame = N["multi"].AsInt;

@@ -31,7 +31,6 @@ public class PlayerInfo {
     {
 		var reader = new StringReader(serializedData);
         // The serializer throws on malformed XML.
-        PlayerInfo info = serializer.Deserialize(reader) as PlayerInfo;
-		return info;
+        return serializer.Deserialize(reader) as PlayerInfo;
     }
 }

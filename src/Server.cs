@@ -69,15 +69,13 @@ public class Server : MonoBehaviour {
 
     IEnumerator WaitForRequest(WWW www)
     {
-        WWW _www = www;
-
         // Wait for download to complete
         yield return www;
 
-        if (_www.error == null)
+        if (www.error == null)
         {
-            Debug.Log("WWW Ok!: " + _www.text);
-            _serverObject = JObject.Parse(_www.text);         
+            Debug.Log("WWW Ok!: " + www.text);
+            _serverObject = JObject.Parse(www.text);         
             _isDataRecived = true;
             if (OnDataRecived != null)
                 OnDataRecived();
@@ -92,7 +90,7 @@ public class Server : MonoBehaviour {
             _isDataRecived = false;
             if (OnDataFailedToRecive != null)
                 OnDataFailedToRecive();
-            Debug.Log("WWW Error: " + _www.error);
+            Debug.Log("WWW Error: " + www.error);
         }      
     }
 

@@ -594,7 +594,7 @@ public class ZombieAI : MonoBehaviour
             climb.mat.SetFloat("_SliceAmount", i / 100);
             yield return new WaitForSeconds(0.01f);
         }
-        tr.position = new Vector3(where.x, where.y, where.z);
+        tr.position = where;
         state = State.idling;
         climb.mat.SetFloat("_SliceAmountt", 0);
         for (float i = 0; i <= 100; i++)

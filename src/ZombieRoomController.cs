@@ -445,7 +445,6 @@ public class ZombieRoomController : MonoBehaviour
 	
 	Vector3 GetLegitSpawnpoint()
 	{
-		 Vector3 lastOne = new Vector3();
 		 System.Collections.Generic.List<Transform> legal = new System.Collections.Generic.List<Transform>();
 		
 		// At least one spawnpoint must be enabled. With none, legal is empty and indexing it
@@ -462,10 +461,7 @@ public class ZombieRoomController : MonoBehaviour
 		Vector2 ss = Random.insideUnitCircle;
 		
 		
-		Vector3 pos = new Vector3(legal[position].position.x,legal[position].position.y,legal[position].position.z);
-		
-		
-		return pos;
+		return legal[position].position;
 		
 	}
 	
