@@ -157,27 +157,27 @@ public class MainMenuManager : MonoBehaviour
 			staticStatus.Add(statusArray[i]);
 		}
 		//SUSKAIKTUOJA IS IRASU
-		float buffKD = myInfo.kills;
-		float buffD = myInfo.deaths;
-		float buff = buffKD / buffD;
-		if(buffD == 0)
+		float buffKills = myInfo.kills;
+		float buffDeaths = myInfo.deaths;
+		float kdRatio = buffKills / buffDeaths;
+		if(buffDeaths == 0)
 		{
-			buff = buffKD;
+			kdRatio = buffKills;
 		}
 		//LINIJU SKAICIAI
 		float buffWins = myInfo.wins;
 		float buffLoses= myInfo.loses;
-		float buff2 = buffWins / buffLoses;
+		float wlRatio = buffWins / buffLoses;
 		if(buffLoses == 0)
 		{
-			buff2 = buffWins;
+			wlRatio = buffWins;
 		}
 		kills.text = myInfo.kills + string.Empty;
 		deaths.text = myInfo.deaths + string.Empty;
-		KD.text = buff.ToString ("F3");
+		KD.text = kdRatio.ToString ("F3");
 		wins.text = myInfo.wins + string.Empty;
 		loses.text = myInfo.loses + string.Empty;
-		WL.text = buff2.ToString("F3");
+		WL.text = wlRatio.ToString("F3");
 
 		int rankNr = (myInfo.rank + 1);
 		rankStat.text = rankNr + string.Empty;
@@ -297,8 +297,8 @@ public class MainMenuManager : MonoBehaviour
 	{
 		string name = PlayerPrefs.GetString ("PlayerName");
 		string originalKey = name + "info";
-		string myPlayerModelStudent = PlayerPrefs.GetString (originalKey);
-		myInfo = PlayerInfo.Deserialize (myPlayerModelStudent);
+		string serializedInfo = PlayerPrefs.GetString (originalKey);
+		myInfo = PlayerInfo.Deserialize (serializedInfo);
 		LoadStats ();
 		InvokeRepeating ("CheckCenter", 0.0f, 0.2f);
 		GetOptions ();
@@ -313,8 +313,8 @@ public class MainMenuManager : MonoBehaviour
 		string name = PlayerPrefs.GetString ("PlayerName");
 		string originalKey = name + "info";
 		print ("Saved!");
-		string myPlayerModelStudent = myInfo.Serialize ();
-		PlayerPrefs.SetString (originalKey, myPlayerModelStudent);
+		string serializedInfo = myInfo.Serialize ();
+		PlayerPrefs.SetString (originalKey, serializedInfo);
 		PlayerPrefs.Save ();
 		LoadInfo ();
 	}
@@ -377,8 +377,8 @@ public class MainMenuManager : MonoBehaviour
 		myInfo.diamonds+= diamond_buff;
 		string name = PlayerPrefs.GetString ("PlayerName");
 		string originalKey = name + "info";
-		string myPlayerModelStudent = myInfo.Serialize ();
-		PlayerPrefs.SetString (originalKey, myPlayerModelStudent);
+		string serializedInfo = myInfo.Serialize ();
+		PlayerPrefs.SetString (originalKey, serializedInfo);
 		PlayerPrefs.Save ();
 		//SHOW IT
 		voucerButton.SetActive (true);
@@ -446,8 +446,8 @@ public class MainMenuManager : MonoBehaviour
 		string name = PlayerPrefs.GetString ("PlayerName");
 		string originalKey = name + "info";
 		print ("Saved!");
-		string myPlayerModelStudent = myInfo.Serialize ();
-		PlayerPrefs.SetString (originalKey, myPlayerModelStudent);
+		string serializedInfo = myInfo.Serialize ();
+		PlayerPrefs.SetString (originalKey, serializedInfo);
 		Unique ();
 		PlayerPrefs.Save ();
 		menuObj.GetComponent<TweenPosition> ().PlayReverse ();
@@ -677,8 +677,8 @@ public class MainMenuManager : MonoBehaviour
 		string name = PlayerPrefs.GetString ("PlayerName");
 		string originalKey = name + "info";
 		print ("Saved!");
-		string myPlayerModelStudent = myInfo.Serialize ();
-		PlayerPrefs.SetString (originalKey, myPlayerModelStudent);
+		string serializedInfo = myInfo.Serialize ();
+		PlayerPrefs.SetString (originalKey, serializedInfo);
 		PlayerPrefs.Save ();
 	}
 	[ContextMenu("Clear Prefs")]

@@ -203,7 +203,7 @@ public class ZombieAI : MonoBehaviour
         chanceOfRagdoll = Random.value;
         startHasRun = true;
         //Если мы спавнили зомби то Start вызывается после OnEnable потому без костыля ниже не работает.
-        StartCoroutine(ChechIfMoving());
+        StartCoroutine(CheckIfMoving());
         StartCoroutine(AttackStart());
         StartCoroutine(SetAnimations());
         // From here on each enable subscribes OnPathComplete once, matched by the unsubscribe in
@@ -504,7 +504,7 @@ public class ZombieAI : MonoBehaviour
     /// <summary>
     /// проверяет, двигается ли
     /// </summary>
-    IEnumerator ChechIfMoving()
+    IEnumerator CheckIfMoving()
     {
         while (true)
         {

@@ -161,9 +161,9 @@ public class ZombieRoomController : MonoBehaviour
 		gui.waveUI.SetActive(false);
 		shop.ui.shop.gameObject.SetActive(false);
 		
-		string s = PlayerPrefs.GetString("PlayerName");
-		string ss = s+"info";
-		string playerloaded = PlayerPrefs.GetString(ss);
+		string playerName = PlayerPrefs.GetString("PlayerName");
+		string infoKey = playerName+"info";
+		string playerloaded = PlayerPrefs.GetString(infoKey);
 		myInfo = PlayerInfo.Deserialize(playerloaded);
 		
 		
@@ -224,7 +224,7 @@ public class ZombieRoomController : MonoBehaviour
 		Debug.Log("Saved!");
 		// The profile is stored as one serialized string under the player's name plus "info". Kill
 		// totals use their own key.
-		PlayerPrefs.SetString(ss, myInfo.Serialize());
+		PlayerPrefs.SetString(infoKey, myInfo.Serialize());
 		PlayerPrefs.Save();
 		
 		
@@ -497,9 +497,9 @@ public class ZombieRoomController : MonoBehaviour
 		}
 		else if(type != ZombieType.heavy)
 		{
-			int s = Random.Range(0,2);
+			int body = Random.Range(0,2);
 			
-			switch(s)
+			switch(body)
 			{
 			case 0:
 				z.bodyType = ZombieAI.BodyType.simple; break;

@@ -37,9 +37,9 @@ public class ZombieSelectRoom : MonoBehaviour {
 	bool check = true;
 	// Use this for initialization
 	void Start () {
-		string s = PlayerPrefs.GetString("PlayerName");
-		string ss = s+"info";
-		string playerloaded = PlayerPrefs.GetString(ss);
+		string playerName = PlayerPrefs.GetString("PlayerName");
+		string infoKey = playerName+"info";
+		string playerloaded = PlayerPrefs.GetString(infoKey);
 		myInfo = PlayerInfo.Deserialize(playerloaded);
 		
 		ui.diamonds.text = myInfo.diamonds+"";
@@ -105,16 +105,16 @@ public class ZombieSelectRoom : MonoBehaviour {
 		{
 		mapNow = ui.grid.GetComponent<UICenterOnChild>().centeredObject;
 		mapName = mapNow.GetComponent<MapInfo>().mapName;
-		RoomZombieLocked ss = mapNow.GetComponent<RoomZombieLocked>();
+		RoomZombieLocked roomLock = mapNow.GetComponent<RoomZombieLocked>();
 		
-		if(ss.locked)
+		if(roomLock.locked)
 		{
 			// buttons[0] is shown for unlocked maps and buttons[1] for locked ones.
 			buttons[0].SetActive(false);
 			buttons[1].SetActive(true);
 			// Every lifetime zombie kill lowers the price by one diamond. A price of 500 with 120
 			// kills shows 380.
-			ui.price.text = (ss.priceInDiamonds - killed)+"";
+			ui.price.text = (roomLock.priceInDiamonds - killed)+"";
 			ui.label.text = "Unlock "+mapNow.GetComponent<MapInfo>().mapNameForDisplay+" map";
 		}
 		else
@@ -172,11 +172,11 @@ public class ZombieSelectRoom : MonoBehaviour {
 	
 	public void SavePrefs()
 	{
-		string s = PlayerPrefs.GetString("PlayerName");
-		string ss = s+"info";
+		string playerName = PlayerPrefs.GetString("PlayerName");
+		string infoKey = playerName+"info";
 		
 		string inf = myInfo.Serialize();
-		PlayerPrefs.SetString(ss, inf);
+		PlayerPrefs.SetString(infoKey, inf);
 		PlayerPrefs.Save();
 	}
 }
